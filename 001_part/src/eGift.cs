@@ -4,7 +4,7 @@ using System;
 public static class eGift  {
 	public static int  day = 1;
 	
-	private static bool debug = true;
+	private static bool debug = false;  // true schedules for 8:48 today, already past for most of the day
 	private static DateTime dayStartDate;
 	private static DateTime hourStartTime;
 	private static int    startDay = 1;

@@ -590,7 +590,6 @@ void LateUpdate()
     if(lineDots.Count > 0 && lineDots[0].state == "offscreen" && lineDots[0].ConnectionsOffscreen())
     {
         lineDots[0].Disable();
-        lineDots.RemoveAt(0);
     }
 }
 
