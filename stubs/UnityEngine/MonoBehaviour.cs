@@ -278,7 +278,8 @@ namespace UnityEngine
             Resume(false);
             foreach (MonoBehaviour mb in Scene.AllObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
                 foreach (var p in mb.invokes.ToList())
-                    if (p.due <= Time.time && mb.invokes.Contains(p))
+                    // A repeat shorter than the frame runs as many times as it came round.
+                    while (p.due <= Time.time && mb.invokes.Contains(p))
                     {
                         if (p.repeat > 0) p.due += p.repeat;
                         else mb.invokes.Remove(p);
