@@ -272,8 +272,8 @@ public static class DotsScene
             GiftCollect tile = go.AddComponent<GiftCollect>();
             tile.day = day;
             tile.reward = day == 0 ? 10 : day * 10;
-            tile.mainLabel = Label("Main", go.transform);
-            tile.starLabel = Label("Stars", go.transform);
+            tile.mainLabel = Label("Text", go.transform);
+            tile.starLabel = Label("Text", go.transform);
             tile.checkmark = Make("Check", go.transform);
         }
     }

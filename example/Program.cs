@@ -91,17 +91,26 @@ public static class Program
     {
         Menu menu = UnityEngine.Object.FindObjectOfType<Menu>();
         object open = typeof(Menu).GetField("currentMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
-        Console.WriteLine("menu: " + open + "   stars: " + gameControl.stars + "   score: " + gameControl.score + "   mode: " + gameControl.mode + "   state: " + gameControl.state);
+        Console.WriteLine("menu: " + open + "   stars: " + gameControl.stars + "   score: " + gameControl.score + "   mode: " + gameControl.mode
+            + "   state: " + gameControl.state + "   theme: " + gameControl.currentTheme.name);
         foreach (Text text in gameControl.GetComponentsInChildren<Text>())
         {
-            if (text.text == string.Empty) continue;
+            // Menus still fading out are left out.
+            Transform inMenu = text.transform;
+            while (inMenu.parent != null && inMenu.parent != menu.transform) inMenu = inMenu.parent;
+            if (text.text == string.Empty || inMenu.parent != null && inMenu.name != (string)open && inMenu.name != "Overlay") continue;
             string name = text.name == "Text" ? text.transform.parent.name : text.name;
             Console.WriteLine("  " + name + ": " + text.text.Replace("\n", " "));
         }
+        Hand hand = UnityEngine.Object.FindObjectOfType<Hand>();
+        if (hand.hand.activeSelf) Console.WriteLine(Place("  hand at", hand.transform.position));
         foreach (Dot dot in gameControl.GetComponentsInChildren<Dot>())
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(dot.transform.position);
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  dot {0} at {1:F0} {2:F0}", dot.type, p.x, p.y));
-        }
+            Console.WriteLine(Place("  dot " + dot.type + " at", dot.transform.position));
+    }
+
+    static string Place(string what, Vector3 position)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(position);
+        return string.Format(CultureInfo.InvariantCulture, "{0} {1:F0} {2:F0}", what, p.x, p.y);
     }
 }

@@ -252,9 +252,8 @@ namespace UnityEngine
         /// <summary>Holds one finger at a screen position, or lifts it when null.</summary>
         public static void SetTouch(Vector2? position)
         {
-            TouchPhase phase = touches.Count == 0 ? TouchPhase.Began : TouchPhase.Moved;
             touches.Clear();
-            if (position.HasValue) touches.Add(new Touch { position = position.Value, phase = phase });
+            if (position.HasValue) touches.Add(new Touch { position = position.Value });
         }
 
         /// <summary>Presses a key for the next frame.</summary>

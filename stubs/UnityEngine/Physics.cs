@@ -159,15 +159,11 @@ namespace UnityEngine
 
     public enum KeyCode { None, Escape, Space, Return }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
-        public int fingerId;
     }
 
     /// <summary>Input as the host program sets it through Host.</summary>

@@ -59,8 +59,6 @@ namespace UnityEngine
             return TryGet(key, JsonValueKind.String, out JsonElement v) ? v.GetString() : defaultValue;
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
         public static void DeleteAll()
         {
             values = new Dictionary<string, JsonElement>();

@@ -26,24 +26,15 @@ namespace UnityEngine.UI
         public Color color;
     }
 
+    /// <summary>A graphic's vertices; with no renderer here, no graphic fills one.</summary>
     public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
-        readonly List<int> indices = new List<int>();
 
         public int currentVertCount { get { return vertices.Count; } }
-
-        public void AddVert(UIVertex vertex) { vertices.Add(vertex); }
-        public void AddTriangle(int a, int b, int c) { indices.AddRange(new[] { a, b, c }); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
         public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
-
-        /// <summary>The vertices of each triangle in turn.</summary>
-        public void GetUIVertexStream(List<UIVertex> stream)
-        {
-            stream.Clear();
-            foreach (int i in indices) stream.Add(vertices[i]);
-        }
+        public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(vertices); }
     }
 
     public abstract class BaseMeshEffect : MonoBehaviour
