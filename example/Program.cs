@@ -44,7 +44,7 @@ public static class Program
                 Host.SetOrientation(orientation);
                 break;
             case "wait":
-                Host.Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                Host.Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f, true);
                 return true;
             case "pause":
             case "resume":

@@ -100,6 +100,7 @@ public class MenuTests
         Assert.Equal("Night", game.currentTheme.name);
         Assert.Equal(night.music, game.music.clip);
         Assert.Equal(night.dotColor, game.dotColor);
+        Assert.Equal(night.gradientColor, GameObject.Find("Background").GetComponent<MeshFilter>().mesh.colors[0]);
         Assert.Equal("Main", play.OpenMenu);
         Assert.Equal("Night", new Play(fresh: false).game.currentTheme.name);
     }

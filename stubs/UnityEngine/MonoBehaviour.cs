@@ -291,10 +291,14 @@ namespace UnityEngine
             keysDown.Clear();
         }
 
-        /// <summary>Runs frames at 60 per second for the given time.</summary>
-        public static void Wait(float seconds)
+        /// <summary>Runs frames at 60 per second for the given time, paced by the clock when realTime.</summary>
+        public static void Wait(float seconds, bool realTime = false)
         {
-            for (float t = 0; t < seconds - 0.0001f; t += 1f / 60) Frame(1f / 60);
+            for (float t = 0; t < seconds - 0.0001f; t += 1f / 60)
+            {
+                Frame(1f / 60);
+                if (realTime) System.Threading.Thread.Sleep(16);
+            }
         }
 
         static void Resume(bool endOfFrame)
