@@ -82,7 +82,7 @@ public static class DotsScene
         gameControl.sfx = Make("Sfx", root).AddComponent<AudioSource>();
         gameControl.dotCollect = new Sprite { name = "star" };
         gameControl.bottomMatte = Make("BottomMatte", root);
-        gameControl.watermark = new[] { Label("Watermark", root, "JOIN THE DOTS").gameObject };
+        gameControl.watermark = new[] { Label("Watermark", root, "DOTS").gameObject };
         Label("Version", root);
 
         // Prefabs, kept inactive: GameControl pools copies of them.
@@ -202,7 +202,7 @@ public static class DotsScene
         settings.doubler = Button("Doubler", menu, "com.elvonia.dots.doubler");
         settings.shop = Button("ShopButton", menu, "shop");
         Button("VideoShow", menu, "watch_video");
-        Button("Elvonia", menu, "more_games");
+        Button("MoreGames", menu, "more_games");
 
         GameObject sound = Button("Sound", menu, "sound");
         Sound soundScript = sound.AddComponent<Sound>();

@@ -12,7 +12,7 @@ public class MenuTests
     {
         var play = new Play(() => PlayerPrefs.SetInt("bestScore", 42));
         Assert.Equal("Main", play.OpenMenu);
-        Assert.Equal("©2017 ELVONIA.EXAMPLE v1.0 b2", play.Label("Version"));
+        Assert.EndsWith(" v" + play.game.version, play.Label("Version"));
         Assert.Equal("42", play.Label("BestScore"));
         Assert.Equal("Classic", play.Label("Mode"));
         Assert.Equal("Game Mode: Classic", play.Label("GameModeText"));
