@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -104,8 +105,9 @@ public static class Program
         }
         Hand hand = UnityEngine.Object.FindObjectOfType<Hand>();
         if (hand.hand.activeSelf) Console.WriteLine(Place("  hand at", hand.transform.position));
+        var line = (List<Dot>)typeof(GameControl).GetField("lineDots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gameControl);
         foreach (Dot dot in gameControl.GetComponentsInChildren<Dot>())
-            Console.WriteLine(Place("  dot " + dot.type + " at", dot.transform.position));
+            Console.WriteLine(Place("  dot " + dot.type + " at", dot.transform.position) + (line.Contains(dot) ? " (in line)" : ""));
     }
 
     static string Place(string what, Vector3 position)
