@@ -1,10 +1,8 @@
 // Stands in for Unity's Object, GameObject, Component and Behaviour: the scene hierarchy,
 // activation, component lookup and messages by name.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
