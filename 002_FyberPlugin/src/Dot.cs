@@ -37,12 +37,12 @@ public class Dot : MonoBehaviour {
 		joined = false;
 		line = null;
 		connections.Clear();
+		dotRenderer.sprite = dotSprite;
 
 		// No dot is bad until three have been joined, so the tutorial's hand only points at good ones.
 		if (typeValue < badChance && gameControl.score >= 3) {
 			type = "bad";
 			dotRenderer.color = gameControl.badColor;
-			dotRenderer.sprite = dotSprite;
 		} else if (gameControl.score >= gameControl.showStarScore) {
 			type = "star";
 			gameControl.AddStarScore();
@@ -51,7 +51,6 @@ public class Dot : MonoBehaviour {
 		} else {
 			type = "dot";
 			dotRenderer.color = gameControl.dotColor;
-			dotRenderer.sprite = dotSprite;
 		}
 	}
 

@@ -154,7 +154,6 @@ namespace GooglePlayGames.BasicApi.Quests
                 callback(ResponseStatus.NotAuthorized, result);
                 return;
             }
-            CheckProgress();
             foreach (Quest q in All()) {
                 if (Matches(q, flags)) result.Add(q);
             }
@@ -167,7 +166,6 @@ namespace GooglePlayGames.BasicApi.Quests
                 callback(QuestUiResult.UserCanceled, null, null);
                 return;
             }
-            CheckProgress();
             List<Quest> list = All();
             StringBuilder text = new StringBuilder("QUESTS\n");
             for (int i = 0; i < list.Count; i++) {
@@ -220,7 +218,6 @@ namespace GooglePlayGames.BasicApi.Quests
                 callback(QuestClaimMilestoneStatus.NotAuthorized, owner, milestone);
                 return;
             }
-            CheckProgress();
             if (m == null || m.quest.state != QuestState.CompletedNotClaimed) {
                 callback(QuestClaimMilestoneStatus.InvalidMilestone, owner, milestone);
                 return;

@@ -64,7 +64,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool selfActive = true;
-        internal bool awakened;
 
         public GameObject() : this("New Game Object") { }
 

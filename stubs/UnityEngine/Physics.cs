@@ -102,7 +102,7 @@ namespace UnityEngine
             foreach (Collider trigger in all.Where(c => c.isTrigger))
                 foreach (Collider other in all.Where(c => !c.isTrigger))
                 {
-                    if (other == trigger || other.gameObject == trigger.gameObject) continue;
+                    if (other.gameObject == trigger.gameObject) continue;
                     Vector3 center = other.ClosestPoint(trigger.transform.position);
                     if ((trigger.ClosestPoint(center) - center).magnitude > other.Radius + trigger.Radius) continue;
                     now.Add((trigger, other));
@@ -117,7 +117,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Color backgroundColor = Color.black;
 
