@@ -44,23 +44,13 @@ public class SpecialTests
         }
     }
 
-    /// <summary>Runs frames for a second of real time, while the special is fetched.</summary>
-    static void Fetch()
-    {
-        for (int i = 0; i < 50; i++)
-        {
-            Host.Frame(1f / 60);
-            Thread.Sleep(20);
-        }
-    }
-
     [Fact]
     public void TheSpecialIsShownOnceInPlaceOfARound()
     {
         WithPromoServer(null, () =>
         {
             var play = new Play();
-            Fetch();
+            Host.Wait(1, true);   // the special is fetched meanwhile
             Assert.True(eSpecial.ready);
             play.Do("Start");
             Assert.Equal("Special", play.OpenMenu);
@@ -75,7 +65,7 @@ public class SpecialTests
 
             // Fetched again on the next start, it is known as collected.
             play = new Play(fresh: false);
-            Fetch();
+            Host.Wait(1, true);   // the special is fetched meanwhile
             Assert.False(eSpecial.ready);
         });
     }
@@ -91,7 +81,7 @@ public class SpecialTests
             WithPromoServer(root, () =>
             {
                 var play = new Play();
-                Fetch();
+                Host.Wait(1, true);   // the special is fetched meanwhile
                 play.Do("Start");
                 Assert.Equal("playing", play.game.state);
                 Assert.Equal("Default", play.game.currentTheme.name);
