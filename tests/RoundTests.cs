@@ -91,9 +91,16 @@ public class RoundTests
         Assert.True(line[2].gameObject.activeSelf);
         Assert.Equal(4, game.score);
 
+        // A joined dot past the bottom keeps falling while the line holds it.
+        Assert.Equal("offscreen", line[2].state);
+        float fallen = line[2].transform.position.y;
+        play.Wait(0.5f);
+        Assert.True(line[2].transform.position.y < fallen);
+
         // The line's end falling off the screen ends the round.
         play.Wait(3);
         Assert.Equal("menu", game.state);
+        Assert.Equal("fall", game.deathType);
 
         // A line drawn across a bad dot ends the round.
         game.StartGame();

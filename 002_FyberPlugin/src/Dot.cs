@@ -55,15 +55,17 @@ public class Dot : MonoBehaviour {
 	}
 
 	void Update () {
-		if (gameControl.state != "playing" || state == "offscreen") {
+		if (gameControl.state != "playing") {
 			return;
 		}
 		transform.position += Vector3.down * gameControl.speed * fallRate * Time.deltaTime;
 		// Eases back from Grow.
 		transform.localScale += (Vector3.one - transform.localScale) * Mathf.Clamp01(Time.deltaTime * 5);
 
-		if (transform.position.y < bottom) {
+		// A joined dot keeps falling with its line; it reports going off the screen once.
+		if (state == "falling" && transform.position.y < bottom) {
 			state = "offscreen";
+			gameControl.deathType = "fall";
 			gameControl.CheckLastDot(this);
 			if (!joined) {
 				gameControl.RecycleDot(this);
