@@ -114,5 +114,16 @@ public class RoundTests
         play.Wait(0.5f);
         Assert.Equal("menu", game.state);
         Assert.Equal("line", game.deathType);
+
+        // With the star doubler, a star dot still counts as no plain dot joined.
+        game.starDoubler = true;
+        game.StartGame();
+        play.StopColumns();
+        game.showStarScore = 0;
+        int joined = eTracker.GetInt("dots_joined");
+        play.Touch(play.Spawn(0, 0, 0.9f));
+        game.GameOver();
+        Assert.Equal(1, game.score);
+        Assert.Equal(joined, eTracker.GetInt("dots_joined"));
     }
 }

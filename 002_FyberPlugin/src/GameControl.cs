@@ -1007,9 +1007,9 @@ void ReportProgress()
     // QUEST CHECK
     if(currentTheme.name == eQuests.current)
     {
-        // The quest receives the round's score without its stars, and only while the theme named
-        // by the current quest is active.
-        uint questScore = (uint)(score - starsRound);
+        // The quest receives the round's score without its star dots, and only while the theme
+        // named by the current quest is active.
+        uint questScore = (uint)(score - (starDoubler ? starsRound / 2 : starsRound));
         eQuests.IncrementEvent("YOUR_QUEST_EVENT_ID", questScore);
     }
 }
@@ -1064,7 +1064,7 @@ public void GameOver()
         ResetBonus();
     }
     // TRACK SCORE
-    eTracker.IncrInt("dots_joined", (score - starsRound), true);
+    eTracker.IncrInt("dots_joined", (score - (starDoubler ? starsRound / 2 : starsRound)), true);
     
     SaveBestScore();
     float currentTopSpeed = PlayerPrefs.GetFloat("topSpeed", 0f);
@@ -1084,7 +1084,7 @@ public void GameOver()
 
     ReportProgress();
 
-    int dotxScore = score - starsRound;
+    int dotxScore = score - (starDoubler ? starsRound / 2 : starsRound);
     string screenState = "game_over";
     Analytics.CustomEvent(screenState, new Dictionary<string, object>
     {
@@ -1206,8 +1206,8 @@ public void AddStars(int howMany)
     
     if(state == "playing")
     {
-        // starsRound holds the amount after doubling. Score minus starsRound is used as the
-        // dots-only count when tracking and for quests.
+        // starsRound holds the amount after doubling, so the dots-only count for tracking and
+        // quests subtracts half of it when the doubler is owned.
         starsRound += howMany; // to calc score, subtracts starsRound
         if(starsRoundUI)
             starsRoundUI.text = "+" + starsRound;
