@@ -89,11 +89,11 @@ public static class eQuests {
             return;
         }
         // Signed out, this starts sign-in instead. After every UI outcome, including a plain
-        // close, the quest lists are fetched again.
+        // close, the quest lists are fetched again; after a claim, once the claim has answered.
         PlayGamesPlatform.Instance.Quests.ShowAllQuestsUI((result, quest, milestone) => {
             if (result == QuestUiResult.UserRequestsQuestAccepting) AcceptQuest(quest);
             if (result == QuestUiResult.UserRequestsMilestoneClaiming) ClaimMilestone(milestone);
-            UpdateQuests();
+            else UpdateQuests();
         });
     }
 
@@ -124,6 +124,7 @@ public static class eQuests {
                     if (onClaimed != null) onClaimed(data);
                     break;
             }
+            UpdateQuests();
         });
     }
 }
