@@ -17,8 +17,8 @@ public class LibraryTests
         try
         {
             eTranslate.ChangeLanguage("German");
-            // A line without exactly one '=' continues the value above with its text before any '='.
-            Assert.Equal("Hallo\nWelt\nsum", eTranslate.Translate("title"));
+            // A line without '=' continues the value above; one with more than one '=' is a key of its own.
+            Assert.Equal("Hallo\nWelt", eTranslate.Translate("title"));
             Assert.Equal("Speichern", eTranslate.Translate("Save_File"));
             Assert.Equal("Not There", eTranslate.Translate("Not_There"));
         }

@@ -88,7 +88,7 @@ public static class eGift  {
 			DayReset();
 			DayInit();
 		}
-		return 0;
+		return dayReady ? 1 : 0;
 	}
 
 	private static void DayReset() {

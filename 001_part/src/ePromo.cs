@@ -53,9 +53,9 @@ public class ePromo : MonoBehaviour {
 		promoDirectory = "http://games.example/promo/"+gameName+"-"+suffix+"/";
         promoDirectory = promoDirectory.ToLower();
 		
-		CheckForUpdate();
-		
 		if (debug) promoDirectory = "http://games.example/promo/";
+		
+		CheckForUpdate();
 	}
 	
 	public static void CheckForUpdate() {
@@ -75,11 +75,12 @@ public class ePromo : MonoBehaviour {
     }
 
     public IEnumerator GetUpdateCR() {
+		WWW www = ePromo.www, wwwIcon = ePromo.wwwIcon;  // this check's requests, even if a later check replaces them
 		if (ePromo.debug) print("Promo: contacting website");
-		yield return ePromo.www;
-		yield return ePromo.wwwIcon;
+		yield return www;
+		yield return wwwIcon;
 
-		if (ePromo.www.error != null || ePromo.wwwIcon.error!=null) {
+		if (www.error != null || wwwIcon.error!=null) {
 			if (ePromo.debug) Debug.Log("EPROMO: error contacting website");
 		} else {
 			
@@ -87,8 +88,8 @@ public class ePromo : MonoBehaviour {
 			iconSprite  = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
 			
 			
-			if (ePromo.debug) Debug.Log("EPROMO rawtext: "+ePromo.www.text);
-			rawText = string.Empty + ePromo.www.text;
+			if (ePromo.debug) Debug.Log("EPROMO rawtext: "+www.text);
+			rawText = string.Empty + www.text;
 			
 			if (PlayerPrefs.GetString("ePromoLastOffer", string.Empty) == rawText && !debug) {
 				if (PlayerPrefs.GetInt("ePromoClicked", 0)==1) clicked=true;
@@ -117,6 +118,8 @@ public class ePromo : MonoBehaviour {
 		}
 		
 		if (ePromo.debug) Debug.Log("EPROMO: Offer loaded, ready: "+ePromo.ready);
+		www.Dispose();
+		wwwIcon.Dispose();
     }
 	
 	public static bool FreeGame() {

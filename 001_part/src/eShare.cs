@@ -5,6 +5,7 @@ public static class eShare {
     private static Texture2D screenshot;
     
     public static void TakeScreenshot() {
+        if (screenshot) Object.Destroy(screenshot);
         screenshot = new Texture2D( Screen.width, Screen.height );
         screenshot.ReadPixels( new Rect( 0, 0, Screen.width, Screen.height ), 0, 0 );
         screenshot.Apply();
@@ -30,7 +31,7 @@ public static void ShareScreenshot(string shareTitle, string shareText) {
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareText);
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), shareTitle);
-        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+        intentObject.Call<AndroidJavaObject>("setType", "image/png");
  
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

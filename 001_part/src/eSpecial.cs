@@ -75,17 +75,18 @@ public class eSpecial : MonoBehaviour {
     }
 
     public IEnumerator GetUpdateCR() {
+		WWW www = eSpecial.www;  // this check's request, even if a later check replaces it
 		if (eSpecial.debug) Debug.Log("eSpecial: contacting website: "+eSpecial.promoDirectory+eSpecial.promoURL);
 		yield return www;
 
 		if (www.error != null) {
-			if (eSpecial.debug) Debug.Log("eSpecial: error contacting website - "+eSpecial.www.error);
+			if (eSpecial.debug) Debug.Log("eSpecial: error contacting website - "+www.error);
 		} else {
 			
-			if (debug) Debug.Log("eSpecial rawtext: "+eSpecial.www.text);
+			if (debug) Debug.Log("eSpecial rawtext: "+www.text);
             PlayerPrefs.SetInt("eSpecial_firstTime", 0 );
 			
-			rawText = string.Empty + eSpecial.www.text;
+			rawText = string.Empty + www.text;
 			
 			string[] promoSplit = rawText.Split('|');
 			if (promoSplit.Length!=4) {
@@ -96,7 +97,7 @@ public class eSpecial : MonoBehaviour {
 				message    = promoSplit[2];
 				newuser    = promoSplit[3];
 				
-				if (collected.IndexOf(specialID)!=-1) {
+				if ((collected+"|").IndexOf("|"+specialID+"|")!=-1) {
 					if (eSpecial.debug) Debug.Log("eSpecial: Already has: "+specialID);
 				}
 				else if (newuser=="true") {

@@ -100,16 +100,14 @@ public static class eTranslate {
 
         for (int i = 0; i < lines.Length; i++) {
             
-            //Split by =
-            string[] varTemp = lines[i].Split("="[0]);
+            //Split by the first =
+            string[] varTemp = lines[i].Split(new char[] {'='}, 2);
 
             //Check for comments
             if (varTemp[0].IndexOf("/*") != -1) {
                 continue;
             }
             
-            // A line with two or more '=' signs fails this test and goes to the continuation
-            // branch.
             if (varTemp.Length == 2) {
 
                 varTempKey = varTemp[0].Trim();
@@ -130,10 +128,10 @@ public static class eTranslate {
                 varTempData = varTemp[0].Trim();
                 varTempData = varTempData.Replace("\"", string.Empty);
 
-                // A line without exactly one '=' continues the previous value on a new line, so
-                // "a=x" then "y" yields "x\ny". Before any key is read, the empty key matches
-                // nothing and such lines are dropped.
-                if (translatedDict.ContainsKey(varTempKey)) {
+                // A line without '=' continues the previous value on a new line, so "a=x" then "y"
+                // yields "x\ny"; a blank line adds nothing. Before any key is read, the empty key
+                // matches nothing and such lines are dropped.
+                if (translatedDict.ContainsKey(varTempKey) && varTempData != string.Empty) {
                     translatedDict[varTempKey] += "\n" + varTempData;
                 }
             }            

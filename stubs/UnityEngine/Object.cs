@@ -38,6 +38,9 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
+        /// <summary>The game destroys only textures, which hold nothing more to free here.</summary>
+        public static void Destroy(Object obj) { obj.destroyed = true; }
+
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original is GameObject g ? g : ((Component)original).gameObject;
