@@ -1009,9 +1009,15 @@ void ReportProgress()
     {
         // The quest receives the round's score without its star dots, and only while the theme
         // named by the current quest is active.
-        uint questScore = (uint)(score - (starDoubler ? starsRound / 2 : starsRound));
+        uint questScore = (uint)DotScore();
         eQuests.IncrementEvent("YOUR_QUEST_EVENT_ID", questScore);
     }
+}
+
+// The round's score without its star dots; starsRound holds the stars after doubling.
+int DotScore()
+{
+    return score - (starDoubler ? starsRound / 2 : starsRound);
 }
 
 void CalcBonusDivisor()
@@ -1064,7 +1070,7 @@ public void GameOver()
         ResetBonus();
     }
     // TRACK SCORE
-    eTracker.IncrInt("dots_joined", (score - (starDoubler ? starsRound / 2 : starsRound)), true);
+    eTracker.IncrInt("dots_joined", DotScore(), true);
     
     SaveBestScore();
     float currentTopSpeed = PlayerPrefs.GetFloat("topSpeed", 0f);
@@ -1084,7 +1090,7 @@ public void GameOver()
 
     ReportProgress();
 
-    int dotxScore = score - (starDoubler ? starsRound / 2 : starsRound);
+    int dotxScore = DotScore();
     string screenState = "game_over";
     Analytics.CustomEvent(screenState, new Dictionary<string, object>
     {
@@ -1206,8 +1212,7 @@ public void AddStars(int howMany)
     
     if(state == "playing")
     {
-        // starsRound holds the amount after doubling, so the dots-only count for tracking and
-        // quests subtracts half of it when the doubler is owned.
+        // starsRound holds the amount after doubling; DotScore takes it back out of the score.
         starsRound += howMany; // to calc score, subtracts starsRound
         if(starsRoundUI)
             starsRoundUI.text = "+" + starsRound;
