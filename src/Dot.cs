@@ -24,7 +24,7 @@ public class Dot : MonoBehaviour {
 	GameControl gameControl;
 
 	void Awake () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 		// A dot is off the screen once its top has passed the bottom edge.
 		bottom = Camera.main.ScreenToWorldPoint(Vector3.zero).y - 1f;
 	}

@@ -974,15 +974,15 @@ void ReportProgress()
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_100_ID", Mathf.Clamp((lastScore / 100f) * 100f, 0f, 100f));
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_500_ID", Mathf.Clamp((lastScore / 500f) * 100f, 0f, 100f));
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_1000_ID", Mathf.Clamp((lastScore / 1000f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_DOTS_1000_ID", Mathf.Clamp(((float)eTracker.GetInt("dots_joined", 0) / 1000f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_DOTS_1000_ID", Mathf.Clamp((eTracker.GetInt("dots_joined", 0) / 1000f) * 100f, 0f, 100f));
     // Each achievement reports its completion as a percentage capped at 100. For example, 250 of
     // 1000 dots reports 25.
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_DOTS_10000_ID", Mathf.Clamp(((float)eTracker.GetInt("dots_joined", 0) / 10000f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_STARS_100_ID", Mathf.Clamp(((float)eTracker.GetInt("stars_collected", 0) / 100f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_STARS_1000_ID", Mathf.Clamp(((float)eTracker.GetInt("stars_collected", 0) / 1000f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_100_ID", Mathf.Clamp(((float)eTracker.GetInt("games_started", 0) / 100f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_500_ID", Mathf.Clamp(((float)eTracker.GetInt("games_started", 0) / 500f) * 100f, 0f, 100f));
-    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_1000_ID", Mathf.Clamp(((float)eTracker.GetInt("games_started", 0) / 1000f) * 100f, 0f, 100f)); 
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_DOTS_10000_ID", Mathf.Clamp((eTracker.GetInt("dots_joined", 0) / 10000f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_STARS_100_ID", Mathf.Clamp((eTracker.GetInt("stars_collected", 0) / 100f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_STARS_1000_ID", Mathf.Clamp((eTracker.GetInt("stars_collected", 0) / 1000f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_100_ID", Mathf.Clamp((eTracker.GetInt("games_started", 0) / 100f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_500_ID", Mathf.Clamp((eTracker.GetInt("games_started", 0) / 500f) * 100f, 0f, 100f));
+    eSocial.ReportProgress("YOUR_ACHIEVEMENT_GAMES_1000_ID", Mathf.Clamp((eTracker.GetInt("games_started", 0) / 1000f) * 100f, 0f, 100f)); 
     
     if(mode == "classic")
     {   
@@ -1022,7 +1022,7 @@ int DotScore()
 
 void CalcBonusDivisor()
 {
-    float average = (float)eTracker.GetInt("dots_joined", 0) * 1f / (float)eTracker.GetInt("games_started", 0);
+    float average = (float)eTracker.GetInt("dots_joined", 0) / eTracker.GetInt("games_started", 0);
     // The average dots per game is clamped to 20..1000 and then multiplied by 5. An average of 40
     // gives a divisor of 200, so filling the bonus takes about five average games.
     bonusDivisor = Mathf.Clamp(average, 20f, 1000f) * 5f; // clamp to sane values
@@ -1037,7 +1037,7 @@ void AddBonus(int howMuch)
 
     // Bonus is stored as a fraction from 0 to 1. A score of 50 with a divisor of 100 adds 0.5 in
     // classic and 0.25 in easy.
-    bonus = Mathf.Clamp(bonus + ((float)howMuch * divisor) / bonusDivisor, 0f, 1f);
+    bonus = Mathf.Clamp(bonus + (howMuch * divisor) / bonusDivisor, 0f, 1f);
     PlayerPrefs.SetFloat("bonus", bonus);
 }
 

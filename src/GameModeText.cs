@@ -11,7 +11,7 @@ public class GameModeText : MonoBehaviour
 	public bool addPrefix = true;
 	// Use this for initialization
 	void Awake () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 		
 		// A missing Text child is allowed; UpdateUI then does nothing.
 		myLabel = gameObject.GetComponentInChildren<Text>();

@@ -18,7 +18,7 @@ public class GiftCollect : MonoBehaviour {
 	
 	void Start () {
 		canvasGroup = GetComponent<CanvasGroup>();
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 	
 		// Only the label is doubled; Collect passes the base reward to ClaimReward.
 		if (gameControl.starDoubler){

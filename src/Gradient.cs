@@ -4,7 +4,7 @@ public class Gradient : MonoBehaviour {
 	GameControl gameControl;
 	// Use this for initialization
 	void Start () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 	
 		ChangeColor();
 	}

@@ -18,7 +18,7 @@ public class Line : MonoBehaviour {
 	bool blink;
 	// Use this for initialization
 	void Awake () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 	}
 	
 	// Update is called once per frame

@@ -9,7 +9,7 @@ public class Settings : MonoBehaviour {
 	GameControl gameControl;
 	// Use this for initialization
 	void Awake () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 	}
 	
 	/// <summary>

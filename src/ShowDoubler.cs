@@ -5,7 +5,7 @@ public class ShowDoubler : MonoBehaviour {
 	CanvasGroup canvas;
 	GameControl gameControl;
 	void Awake () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 		canvas = GetComponent<CanvasGroup>();
 	}
 	

@@ -28,7 +28,7 @@ public class Theme : MonoBehaviour {
 	}
 	
 	void Start () {
-		gameControl = GameObject.FindObjectOfType<GameControl>() as GameControl;
+		gameControl = GameObject.FindObjectOfType<GameControl>();
 	
 		dot.color = dotColor;
 

@@ -12,7 +12,7 @@ public static class eRandom  {
 	
 	public static void MakeRandom(bool random) {
 		isRandom=random;
-		UnityEngine.Random.seed = (int) UnityEngine.Time.frameCount;
+		UnityEngine.Random.seed = UnityEngine.Time.frameCount;
 	}
 	
 	// 0-999 range, int
