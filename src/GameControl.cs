@@ -969,8 +969,6 @@ void SaveBestScore()
 
 void ReportProgress()
 {
-    int currentBestScore = PlayerPrefs.GetInt("bestScore" + mode, 0);
-
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_100_ID", Mathf.Clamp((lastScore / 100f) * 100f, 0f, 100f));
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_500_ID", Mathf.Clamp((lastScore / 500f) * 100f, 0f, 100f));
     eSocial.ReportProgress("YOUR_ACHIEVEMENT_SCORE_1000_ID", Mathf.Clamp((lastScore / 1000f) * 100f, 0f, 100f));
@@ -1090,12 +1088,10 @@ public void GameOver()
 
     ReportProgress();
 
-    int dotxScore = DotScore();
-    string screenState = "game_over";
-    Analytics.CustomEvent(screenState, new Dictionary<string, object>
+    Analytics.CustomEvent("game_over", new Dictionary<string, object>
     {
         { "score", score},
-        { "dots", dotxScore },   
+        { "dots", DotScore() },   
         { "stars", starsRound },     
         { "version", version },       
         { "death", deathType } 

@@ -15,7 +15,6 @@ public static void ShareScreenshot(string shareTitle, string shareText) {
 	
     if (screenshot==null) return;
     byte[] bytes = screenshot.EncodeToPNG();
-    uint length = (uint) bytes.Length;
      
     string filePath =  Path.Combine( Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss")+".png");
     File.WriteAllBytes( filePath , bytes );
